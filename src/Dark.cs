@@ -122,9 +122,9 @@ namespace b_IxviVan
 
         private void button2_Click(object sender, EventArgs e)
         {
-            // The button text is the toggle state. These literals must match the designer text and
-            // the resets below.
-            if (button2.Text == "ダークノイズ表示")
+            // The button text is the toggle state, compared in the user's language since convert
+            // has turned the designer text.
+            if (button2.Text == pForm.LC.get_massage("ダークノイズ表示"))
             {
                 // Take the live level from an open settings form. Only then is the accept button
                 // shown, since accepting hands the file to that form.
@@ -159,17 +159,18 @@ namespace b_IxviVan
                 }
                 pn.Dispose();
                 noofspots.Text = "スポット数 " + SPOTs.Length.ToString();
+                noofspots.Visible = true;
                 G.Dispose();
                 // Stops load_image from replacing the spot view.
                 testveiw = true;
                 Darkfram.Image = this.Spots;
-                button2.Text = "ダークノイズ終了";
+                button2.Text = pForm.LC.get_massage("ダークノイズ終了");
             }
             else
             {
                 testveiw = false;
                 Darkfram.Image = this.Sample;
-                button2.Text = "ダークノイズ表示";
+                button2.Text = pForm.LC.get_massage("ダークノイズ表示");
             }
         }
 
@@ -298,7 +299,9 @@ namespace b_IxviVan
 
         private void button5_Click(object sender, EventArgs e)
         {
-            // Clearing the sample lets load_image show live frames again. path is kept.
+            // Clearing the sample lets load_image show live frames again, so the box shows the
+            // live frame (or nothing) before the sample is disposed. path is kept.
+            Darkfram.Image = BM;
             if (Sample != null)
                 Sample.Dispose();
             Sample=null;
@@ -306,7 +309,7 @@ namespace b_IxviVan
             button3.Visible = false;
             noofspots.Visible = false;
             testveiw = false;
-            button2.Text = "ダークノイズ表示";
+            button2.Text = pForm.LC.get_massage("ダークノイズ表示");
         }
     }
 }
