@@ -766,6 +766,8 @@ namespace b_IxviVan
 					// captureFilter act on the source filter.
 					hr = graphBuilder.AddSourceFilter(AVIfile,"#MPEG file", out captureFilter);
 					MThrow(hr);
+					hr = DsUtils.GetPin(captureFilter, PinDirection.Output, 0, out pin);
+					MThrow(hr);
 					bool isMpeg = subtype_is(captureFilter, MediaSubType.MPEG1System);
 					if (isMpeg == false)
 					{
@@ -1280,9 +1282,8 @@ namespace b_IxviVan
 				gch = GCHandle.Alloc(frameArray, GCHandleType.Pinned);
 				// Bottom-up DIB: the last row in the buffer is the top image row, so start there
 				// and use a negative stride. Example: 640x480 RGB24 gives stride 1920, so start
-				// offset = 479*1920 = 919680. The int cast of the address assumes a 32-bit
-				// process.
-				IntPtr ip = (IntPtr) ((int) gch.AddrOfPinnedObject() + (m_videoHeight - 1) * m_stride);
+				// offset = 479*1920 = 919680. The address is added on the full pointer width.
+				IntPtr ip = (IntPtr) ((long) gch.AddrOfPinnedObject() + (m_videoHeight - 1) * m_stride);
 				bitmap = new System.Drawing.Bitmap(m_videoWidth, m_videoHeight, (int) -m_stride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, ip);
 				
 				if (CaptureCompleted != null)
