@@ -45,7 +45,7 @@ namespace b_IxviVan
             0,
             0});
             this.spotlevel.Name = "spotlevel";
-            this.spotlevel.Size = new System.Drawing.Size(60, 19);
+            this.spotlevel.Size = new System.Drawing.Size(80, 19);
             this.spotlevel.TabIndex = 1;
             this.spotlevel.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             this.toolTip.SetToolTip(this.spotlevel, "この明るさを超える画素をダークノイズとします");
