@@ -39,7 +39,12 @@ namespace b_IxviVan.Tests
                 m.setting.current.spotlevel = 20;
                 m.SETFORM.Show();
                 Assert.Equal(20, m.SETFORM.spotlevel.Value);
-                m.SETFORM.Hide();
+                // The close box hides the one instance without applying.
+                m.SETFORM.spotlevel.Value = 30;
+                m.SETFORM.Close();
+                Assert.False(m.SETFORM.IsDisposed);
+                Assert.False(m.SETFORM.Visible);
+                Assert.Equal(20, m.setting.current.spotlevel);
             }
         }
 
