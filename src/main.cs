@@ -42,11 +42,16 @@ namespace b_IxviVan
             capture = new DirectShowCapture(this, monitor, 0, format, frameRate, width, height);
             capture.CaptureCompleted += new DirectShowCapture.CaptureCompletedEventHandler(capture_CaptureCompleted);
             // Callers should check isActive: the capture items need a running live capture.
-            RecToolStripMenuItem.Enabled = capture.isActive;
-            PinToolStripMenuItem.Enabled = capture.isActive;
-            DetailToolStripMenuItem.Enabled = capture.isActive;
-            CrossbarToolStripMenuItem.Enabled = capture.isActive;
-            TunerToolStripMenuItem.Enabled = capture.isActive;
+            enable_capture_items(capture.isActive);
+        }
+
+        private void enable_capture_items(bool enabled)
+        {
+            RecToolStripMenuItem.Enabled = enabled;
+            PinToolStripMenuItem.Enabled = enabled;
+            DetailToolStripMenuItem.Enabled = enabled;
+            CrossbarToolStripMenuItem.Enabled = enabled;
+            TunerToolStripMenuItem.Enabled = enabled;
         }
 
         private void capture_CaptureCompleted(Bitmap b)
@@ -155,7 +160,9 @@ namespace b_IxviVan
                 openFile.Title = ReplayToolStripMenuItem.Text;
                 if (openFile.ShowDialog() != DialogResult.OK)
                     return;
+                // The disposed live capture still reports isActive, so its items are disabled here.
                 capture.Dispose();
+                enable_capture_items(false);
                 replay = new DirectShowCapture(this, monitor, 0, format, frameRate, width, height, openFile.FileName, true);
                 replay.AVI_replay_start(true);
             }
