@@ -199,7 +199,7 @@ namespace b_IxviVan
 
         private void Bmp2aviToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            new bmp2avi(this).ShowDialog(this);
+            new bmp2avi(this).Show(this);
         }
 
         private void SettingToolStripMenuItem_Click(object sender, EventArgs e)

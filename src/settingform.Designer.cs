@@ -47,7 +47,6 @@ namespace b_IxviVan
             this.spotlevel.Name = "spotlevel";
             this.spotlevel.Size = new System.Drawing.Size(80, 19);
             this.spotlevel.TabIndex = 1;
-            this.spotlevel.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             this.toolTip.SetToolTip(this.spotlevel, "この明るさを超える画素をダークノイズとします");
             // 
             // label2
