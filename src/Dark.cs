@@ -84,10 +84,9 @@ namespace b_IxviVan
             {
                 return;
             }
-            if (this.Sample != null)
-                this.Sample.Dispose();
-            // A separate copy, because load_image disposes BM on every new frame.
-            this.Sample = new Bitmap(BM);
+            // A separate copy, because load_image disposes BM on every new frame. It becomes the
+            // sample only once saved, so a cancelled or failed save leaves the box as it was.
+            Bitmap copy = new Bitmap(BM);
 
             string Filters;
             Filters = "Image files(*.BMP)|*.bmp|" + "All files (*.*)|*.*";
@@ -106,7 +105,10 @@ namespace b_IxviVan
                 this.path = saveFile.FileName;
                 try
                 {
-                    Sample.Save(path);
+                    copy.Save(path);
+                    if (this.Sample != null)
+                        this.Sample.Dispose();
+                    this.Sample = copy;
                     Darkfram.Image = this.Sample;
                     button2.Visible = true;
                     button5.Visible = true;
@@ -117,6 +119,8 @@ namespace b_IxviVan
                     MessageBox.Show("！！！ダークフレーム・ファイルを作成出来ませんでした！！！");
                 }
             }
+            if (this.Sample != copy)
+                copy.Dispose();
             return;
         }
 
@@ -286,11 +290,22 @@ namespace b_IxviVan
 
             if (loadFile.ShowDialog() == DialogResult.OK && loadFile.FileName != "")
             {
+                // Read before the shown sample is disposed, so a file that is no image leaves it.
+                Bitmap loaded;
+                try
+                {
+                    loaded = new Bitmap(loadFile.FileName);
+                }
+                catch
+                {
+                    MessageBox.Show("！！！ダークフレーム・ファイルを読込出来ませんでした！！！");
+                    return;
+                }
                 this.path = loadFile.FileName;
                 if(Sample!=null)
                     Sample.Dispose();
                 // The bitmap keeps the file open until Sample is disposed.
-                this.Sample = new Bitmap(path);
+                this.Sample = loaded;
                 button2.Visible = true;
                 Darkfram.Image = this.Sample;
                 button5.Visible = true;

@@ -19,7 +19,7 @@ namespace b_IxviVan.Tests
                 Helpers.Set(f, "BMPfilenames", images);
                 Helpers.Set(f, "AVIfilename", avi);
                 Helpers.Get<NumericUpDown>(f, "Framrate").Value = 5;
-                return Helpers.ClosingMessageBoxes(() => Helpers.Click(f, "start_Click"));
+                return Helpers.ClosingDialogs(() => Helpers.Click(f, "start_Click"));
             }
         }
 

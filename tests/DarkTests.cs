@@ -35,5 +35,30 @@ namespace b_IxviVan.Tests
                 d.Close();
             }
         }
+
+        [Fact]
+        public void ACancelledGrabKeepsWhatTheBoxShows()
+        {
+            using (main m = Helpers.NewMain("ja-JP"))
+            {
+                Dark d = Helpers.OpenDark(m);
+                PictureBox box = Helpers.Get<PictureBox>(d, "Darkfram");
+                using (Bitmap live = new Bitmap(6, 6))
+                    d.load_image(live);
+
+                // With no sample, the box goes on with the live frames.
+                Helpers.ClosingDialogs(() => Helpers.Click(d, "button1_Click"));
+                using (Bitmap live = new Bitmap(8, 8))
+                    d.load_image(live);
+                Assert.Same(Helpers.Get<Bitmap>(d, "BM"), box.Image);
+
+                // A shown sample stays shown, and whole.
+                Helpers.LoadDarkFrame(d, Helpers.Image("c.bmp", 4, 4, (x, y) => Color.Black));
+                Helpers.ClosingDialogs(() => Helpers.Click(d, "button1_Click"));
+                Assert.Same(Helpers.Get<Bitmap>(d, "Sample"), box.Image);
+                Assert.Equal(4, box.Image.Width);
+                d.Close();
+            }
+        }
     }
 }

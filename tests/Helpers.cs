@@ -76,8 +76,11 @@ namespace b_IxviVan.Tests
             return path;
         }
 
-        /// <summary>Runs action, closing each message box it opens; returns their texts.</summary>
-        public static List<string> ClosingMessageBoxes(Action action)
+        /// <summary>
+        /// Runs action, closing each message box it opens and cancelling each file dialog; returns
+        /// the message boxes' texts.
+        /// </summary>
+        public static List<string> ClosingDialogs(Action action)
         {
             List<string> texts = new List<string>();
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
@@ -86,9 +89,11 @@ namespace b_IxviVan.Tests
             {
                 foreach (Form f in Application.OpenForms)
                 {
-                    if (f.GetType().Name == "MessageBoxForm")
+                    string type = f.GetType().Name;
+                    if (type == "MessageBoxForm" || type == "DialogForm")
                     {
-                        texts.Add(Get<string>(f, "msgbox_text"));
+                        if (type == "MessageBoxForm")
+                            texts.Add(Get<string>(f, "msgbox_text"));
                         f.Close();
                         break;
                     }
