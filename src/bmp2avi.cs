@@ -81,18 +81,21 @@ namespace b_IxviVan
                 return;
 
             cancel.Enabled = true;
+            // Off while converting, so no second run starts and the form stays until the loop ends.
+            start.Enabled = close.Enabled = in_ref.Enabled = out_ref.Enabled = false;
             progressBar.Visible = true;
 
-            Stream fs;
-            // The first image only sizes the AVI. All inputs are expected to share this size.
-            fs = new System.IO.FileStream(BMPfilenames[0],
-                                System.IO.FileMode.Open,
-                                System.IO.FileAccess.Read);
-            BM= new Bitmap(fs, false);
-            fs.Close();
+            Stream fs = null;
+            bool failed = false;
             AviWriter w = new AviWriter();
             try
             {
+                // The first image only sizes the AVI. All inputs are expected to share this size.
+                fs = new System.IO.FileStream(BMPfilenames[0],
+                                    System.IO.FileMode.Open,
+                                    System.IO.FileAccess.Read);
+                BM= new Bitmap(fs, false);
+                fs.Close();
                 // AVI ファイルのオープン
                 w.Open( AVIfilename,  (uint)Framrate.Value, BM.Width, BM.Height);
                 for (int i = 0; i < BMPfilenames.Length; i++)
@@ -104,31 +107,38 @@ namespace b_IxviVan
                     // The first pass disposes the sizing bitmap and reloads file 0.
                     BM.Dispose();
                     BM = new Bitmap(fs, false);
-                    fs.Close();
                     //AVI用に上下を反転する
                     BM.RotateFlip(RotateFlipType.Rotate180FlipX);
                     w.AddFrame(BM);                     // フレームの追加
+                    // Closed only now, since the bitmap may read its stream until it is decoded.
+                    fs.Close();
                     progressBar.Value = i;
                     // Lets the cancel click run. The frame just added is still written.
                     Application.DoEvents();
                     if (Cancel == true) break;
                 }
             }
-            catch  { MessageBox.Show("AVI変換出力に失敗しました。"); }
+            catch  { failed = true; }
             finally
             {
+                if (fs != null)
+                    fs.Close();
                 // AVI ファイルのクローズ
                 try { w.Close(); }
-                catch {}
+                catch { failed = true; }
             }
-            BM.Dispose();
-            if(Cancel==true)
+            if (BM != null)
+                BM.Dispose();
+            if (failed)
+                MessageBox.Show("AVI変換出力に失敗しました。");
+            else if(Cancel==true)
                 MessageBox.Show("AVI変換出力を中止しました。");
             else
                 MessageBox.Show("AVI変換出力を完了しました。");
             // Reset so the next run starts uncancelled.
             Cancel = false;
             cancel.Enabled = false;
+            start.Enabled = close.Enabled = in_ref.Enabled = out_ref.Enabled = true;
             progressBar.Value = 0;
             progressBar.Visible = false;
         }

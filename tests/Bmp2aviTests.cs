@@ -66,10 +66,39 @@ namespace b_IxviVan.Tests
         {
             string avi = Path.GetTempFileName();
             List<string> messages = Convert(avi, Image(6, Color.Red), Image(8, Color.Red), Image(6, Color.Red));
-            Assert.Equal(new[] { "AVI変換出力に失敗しました。", "AVI変換出力を完了しました。" }, messages);
+            Assert.Equal(new[] { "AVI変換出力に失敗しました。" }, messages);
             byte[] bytes = File.ReadAllBytes(avi);
             Assert.Equal(1u, Dword(bytes, "avih", 16));
             Assert.Equal(16u, Dword(bytes, "idx1", -4));
+        }
+
+        [Fact]
+        public void AFirstFileThatIsGoneFails()
+        {
+            string gone = Image(6, Color.Red);
+            File.Delete(gone);
+            Assert.Equal(new[] { "AVI変換出力に失敗しました。" }, Convert(Path.GetTempFileName(), gone, Image(6, Color.Red)));
+        }
+
+        [Fact]
+        public void StartAndCloseAreOffWhileConverting()
+        {
+            using (main m = Helpers.NewMain("ja-JP"))
+            using (bmp2avi f = new bmp2avi(m))
+            {
+                Helpers.Set(f, "BMPfilenames", new[] { Image(6, Color.Red), Image(6, Color.Blue) });
+                Helpers.Set(f, "AVIfilename", Path.GetTempFileName());
+                Button start = Helpers.Get<Button>(f, "start");
+                Button close = Helpers.Get<Button>(f, "close");
+                start.Enabled = true;
+                f.Show(m);
+                bool[] during = null;
+                // Runs at the loop's DoEvents, as a click of the user's would.
+                f.BeginInvoke(new Action(() => during = new[] { start.Enabled, close.Enabled }));
+                Assert.Equal(new[] { "AVI変換出力を完了しました。" }, Helpers.ClosingDialogs(() => Helpers.Click(f, "start_Click")));
+                Assert.Equal(new[] { false, false }, during);
+                Assert.True(start.Enabled && close.Enabled);
+            }
         }
 
         static byte[] Slice(byte[] bytes, int at, int count)
