@@ -73,7 +73,7 @@ namespace b_IxviVan
 		public event AVICompletedEventHandler AVICompleted;
 		public delegate void AVICompletedEventHandler();
 
-		private long nextcap;
+		private int nextcap;
 		private bool MPEG2available = true;
 		private string sformat;
 		private int iWidth;
@@ -1000,6 +1000,7 @@ namespace b_IxviVan
 			if (comType == null)
 				throw new NotImplementedException(@"CaptureGraphBuilder2");
 			captureGraphBuilder = (DShow.ICaptureGraphBuilder2) comObj;
+			comObj = null;
 			release_object(comObj);
 			return SetupGraph(AVI_file, Replay);
 		}
@@ -1078,14 +1079,14 @@ namespace b_IxviVan
 						result = -1;
 					// A trailing "@" marks filters whose first input pin is connected.
 					filters += info.achName + "\t" + iCID.ToString() + ((result == 0) ? "\t @" : "") + "\r\n";
+					release_object(inPin);
+					if (outPin != null)
+						release_object(outPin);
 				}
 			} while (hr == 0);
 			
 			info = null;
 			baseFilter = null;
-			release_object(inPin);
-			if (outPin != null)
-				release_object(outPin);
 			release_object(enumFilters);
 			
 			return filters;
@@ -1284,7 +1285,11 @@ namespace b_IxviVan
 				// and use a negative stride. Example: 640x480 RGB24 gives stride 1920, so start
 				// offset = 479*1920 = 919680. The address is added on the full pointer width.
 				IntPtr ip = (IntPtr) ((long) gch.AddrOfPinnedObject() + (m_videoHeight - 1) * m_stride);
-				bitmap = new System.Drawing.Bitmap(m_videoWidth, m_videoHeight, (int) -m_stride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, ip);
+				Bitmap frame = new System.Drawing.Bitmap(m_videoWidth, m_videoHeight, (int) -m_stride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, ip);
+				// A copy of its own, since frameArray is unpinned below and refilled by the next frame.
+				bitmap = new System.Drawing.Bitmap(frame);
+				frame.Dispose();
+				updatedFlag = true;
 				
 				if (CaptureCompleted != null)
 				{
@@ -1363,7 +1368,8 @@ namespace b_IxviVan
 				release_object(multiplexer);	
 				release_object(colorconverter);	
 				release_object(MPEG2encoder);	
-				release_object(MPEG2encoder);	
+				release_object(VDVdecoder);	
+				release_object(IAT_Yuv);
 				release_object(MPEG2splitter);	
 				release_object(decompressor);	
 				release_object(FileWriter);	
