@@ -1000,8 +1000,6 @@ namespace b_IxviVan
 			if (comType == null)
 				throw new NotImplementedException(@"CaptureGraphBuilder2");
 			captureGraphBuilder = (DShow.ICaptureGraphBuilder2) comObj;
-			comObj = null;
-			release_object(comObj);
 			return SetupGraph(AVI_file, Replay);
 		}
 		public void AVI_capture(bool build)
@@ -1285,7 +1283,7 @@ namespace b_IxviVan
 				// and use a negative stride. Example: 640x480 RGB24 gives stride 1920, so start
 				// offset = 479*1920 = 919680. The address is added on the full pointer width.
 				IntPtr ip = (IntPtr) ((long) gch.AddrOfPinnedObject() + (m_videoHeight - 1) * m_stride);
-				Bitmap frame = new System.Drawing.Bitmap(m_videoWidth, m_videoHeight, (int) -m_stride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, ip);
+				Bitmap frame = new System.Drawing.Bitmap(m_videoWidth, m_videoHeight, -m_stride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, ip);
 				// A copy of its own, since frameArray is unpinned below and refilled by the next frame.
 				bitmap = new System.Drawing.Bitmap(frame);
 				frame.Dispose();
